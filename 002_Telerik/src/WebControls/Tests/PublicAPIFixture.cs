@@ -23,7 +23,7 @@ namespace Telerik.WebControls.Tests
 
             string pathToTreeViewFile = System.Web.HttpContext.Current.Request.MapPath("~/Code/RadTreeView.cs");
 
-            Assert.AreEqual(projectDirectoryName + "\\Code\\RadTreeView.cs", pathToTreeViewFile);
+            Assert.AreEqual(projectDirectoryName + "/Code/RadTreeView.cs", pathToTreeViewFile);
         }
 
         /// <summary>

@@ -249,6 +249,13 @@ namespace Telerik.WebControls.Tests
 			{
 				inCrossPage.SetValue(control, true);
 			}
+			// Mono keeps the postback flag in its own field.
+			FieldInfo isPostBack = pageType.GetField(
+				"isPostBack", BindingFlags.Instance | BindingFlags.NonPublic);
+			if(isPostBack != null)
+			{
+				isPostBack.SetValue(control, true);
+			}
 			// Stops here if the injected values did not make the page a postback, before view
 			// state is loaded.
 			Assert.IsTrue(((Page)control).IsPostBack);
@@ -264,9 +271,11 @@ namespace Telerik.WebControls.Tests
 				"RaisePostBackEvent", BindingFlags.Instance | BindingFlags.NonPublic,
 				null, new Type[1] {postCollection.GetType()}, new ParameterModifier[0]);
 
-			Assert.IsNotNull(processPostData);
-
-			processPostData.Invoke(control, new object[] {postCollection});
+			// Mono has no such overload; its RaisePostBackEvents runs in LoadStage instead.
+			if(processPostData != null)
+			{
+				processPostData.Invoke(control, new object[] {postCollection});
+			}
 		}
 
 		private void CallPrerender(Control control)
@@ -305,7 +314,8 @@ namespace Telerik.WebControls.Tests
 			inputCollection.SetValue(page, postCollection);
 
 			MethodInfo processPostData = pageType.GetMethod(
-				"ProcessPostData", BindingFlags.Instance | BindingFlags.NonPublic);
+				"ProcessPostData", BindingFlags.Instance | BindingFlags.NonPublic,
+				null, new Type[] {typeof(NameValueCollection), typeof(bool)}, null);
 			// The second argument is passed as true.
 			processPostData.Invoke(page,	new object[] {postCollection, true});
 		}
@@ -317,6 +327,14 @@ namespace Telerik.WebControls.Tests
 			MethodInfo raiseChangedEvents = pageType.GetMethod("RaiseChangedEvents",
 				BindingFlags.Instance | BindingFlags.NonPublic);
 			raiseChangedEvents.Invoke(page, null);
+
+			// Mono raises the postback event after the post data and changed events.
+			MethodInfo raisePostBackEvents = pageType.GetMethod("RaisePostBackEvents",
+				BindingFlags.Instance | BindingFlags.NonPublic);
+			if (raisePostBackEvents != null)
+			{
+				raisePostBackEvents.Invoke(page, null);
+			}
 		}
 
 		
@@ -334,7 +352,7 @@ namespace Telerik.WebControls.Tests
 		{
 			// Trailing separator is added so the application path in the domain data matches a
 			// directory.
-			if (!appPath.EndsWith("\\")) appPath += "\\";
+			if (!appPath.EndsWith("/")) appPath += "/";
         
 			// this trick is necessary so that the ASP.NET host doesn't
 			// reject the fact that we're setting a virtual path in the context
@@ -371,6 +389,14 @@ namespace Telerik.WebControls.Tests
 			HttpContext.Current.Request.Browser = new HttpBrowserCapabilities();
 			HttpContext.Current.Trace.IsEnabled = true;
 
+			Type hostingEnvType = typeof(HostingEnvironment);
+			FieldInfo theHost = hostingEnvType.GetField("_theHostingEnvironment", 
+				BindingFlags.GetField | 
+				BindingFlags.Static | 
+				BindingFlags.NonPublic);
+			// Mono has no such singleton field, and needs no hosted domain for path mapping.
+			if (theHost != null)
+			{
 			// The application host is created once per process, since ApplicationHost starts a new
 			// domain on every call; later calls reuse it.
 			if (!aspNetInitialized)
@@ -384,14 +410,10 @@ namespace Telerik.WebControls.Tests
 				aspNetInitialized = true;
 			}
 
-			Type hostingEnvType = typeof(HostingEnvironment);
-			FieldInfo theHost = hostingEnvType.GetField("_theHostingEnvironment", 
-				BindingFlags.GetField | 
-				BindingFlags.Static | 
-				BindingFlags.NonPublic);
 			// Points this domain's hosting singleton at the one living in the hosted domain so
 			// path mapping works here.
 			theHost.SetValue(null, aspNet.HostingEnvironment);
+			}
 
 			// Replaces the capability table so the browser reports cookie support without a
 			// browser definition file.
