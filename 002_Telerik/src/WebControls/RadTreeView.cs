@@ -7,10 +7,13 @@ using System.IO;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.Design;
+using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Xml;
 using Telerik.RadTreeviewUtils;
 using Telerik.RadTreeViewUtils;
+
+[assembly: WebResource("RadTreeView.js", "text/javascript")]
 
 namespace Telerik.WebControls
 {
@@ -29,6 +32,7 @@ namespace Telerik.WebControls
 
 		private const string NodeClickCommand = "NodeClick#";
 		private const string DefaultSkinsPath = "~/RadControls/TreeView/Skins";
+		private const string StyleSheetName = "Styles.css";
 
 		/// <summary>
 		/// Attributes that HTML itself defines; CustomAttributes leaves them out.
@@ -260,11 +264,35 @@ namespace Telerik.WebControls
 		}
 
 		/// <summary>
+		/// Writes the link to the current skin's stylesheet.
+		/// </summary>
+		public void RenderDesignTimeStyleSheet(HtmlTextWriter writer)
+		{
+			writer.AddAttribute(HtmlTextWriterAttribute.Rel, "stylesheet");
+			writer.AddAttribute(HtmlTextWriterAttribute.Type, "text/css");
+			writer.AddAttribute(HtmlTextWriterAttribute.Href, GetImageUrl(StyleSheetName));
+			writer.RenderBeginTag(HtmlTextWriterTag.Link);
+			writer.RenderEndTag();
+		}
+
+		/// <summary>
 		/// The url of an image of the current skin.
 		/// </summary>
 		internal string GetImageUrl(string name)
 		{
-			return ResolveUrl(SkinsPath + "/" + Skin + "/" + name);
+			return ResolveApplicationUrl(SkinsPath + "/" + Skin + "/" + name);
+		}
+
+		/// <summary>
+		/// An application url ("~/...") made absolute while a request runs; any other url as it is.
+		/// </summary>
+		internal static string ResolveApplicationUrl(string url)
+		{
+			if (HttpContext.Current != null && VirtualPathUtility.IsAppRelative(url))
+			{
+				return VirtualPathUtility.ToAbsolute(url);
+			}
+			return url;
 		}
 
 		#endregion
@@ -583,6 +611,31 @@ namespace Telerik.WebControls
 			}
 			// Nodes written in markup are listed by the parser without being joined.
 			Nodes.SetUpNodes(this);
+		}
+
+		/// <summary>
+		/// Registers the client script and links the skin's stylesheet in the page's head, once
+		/// for each stylesheet.
+		/// </summary>
+		protected override void OnPreRender(EventArgs e)
+		{
+			base.OnPreRender(e);
+			Page.ClientScript.RegisterClientScriptResource(typeof(RadTreeView), "RadTreeView.js");
+			string styleSheetUrl = GetImageUrl(StyleSheetName);
+			if (Page.Header != null && Page.Items[styleSheetUrl] == null)
+			{
+				HtmlLink link = new HtmlLink();
+				link.Href = styleSheetUrl;
+				link.Attributes["rel"] = "stylesheet";
+				link.Attributes["type"] = "text/css";
+				Page.Header.Controls.Add(link);
+				Page.Items[styleSheetUrl] = link;
+			}
+		}
+
+		protected override void Render(HtmlTextWriter writer)
+		{
+			writer.Write(new RadTreeViewRenderer(this).RenderAllHtml());
 		}
 
 		void IPostBackEventHandler.RaisePostBackEvent(string eventArgument)
