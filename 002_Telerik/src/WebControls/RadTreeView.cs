@@ -22,7 +22,7 @@ namespace Telerik.WebControls
 	/// built in code, in markup, from XML or by data binding.
 	/// </summary>
 	[ParseChildren(true), PersistChildren(false), DefaultEvent("NodeClick")]
-	[Designer("Telerik.WebControls.Design.RadTreeViewDesigner")]
+	[Designer(typeof(Telerik.WebControls.Design.RadTreeViewDesigner))]
 	[ToolboxData("<{0}:RadTreeView runat=\"server\"></{0}:RadTreeView>")]
 	public class RadTreeView : RadSkinnableControl, INamingContainer, IRadTreeNodeContainer, IPostBackEventHandler
 	{

@@ -426,6 +426,11 @@ namespace Telerik.WebControls.Design
 		private bool EditMenuItems()
 		{
 			RadTreeViewEditorForm editor = new RadTreeViewEditorForm(this._treeView);
+			// A tree with a ContentFile makes the form refuse and close itself when it is made.
+			if (editor.IsDisposed)
+			{
+				return false;
+			}
 
 			return editor.ShowDialog() == DialogResult.OK;
 		}
@@ -437,7 +442,7 @@ namespace Telerik.WebControls.Design
 		private void UpdateTreeView()
 		{
 			this.ViewControl.Controls.Clear();
-			this.UpdateRecursively(this.ViewControl);
+			this.UpdateRecursively((RadTreeView)this.ViewControl);
 
 		}
 
