@@ -4,5 +4,6 @@
 set -eu
 cd "$(dirname "$0")/.."
 dotnet build build/Tests.csproj -nologo -v quiet
+dotnet build example/builder/Builder.csproj -nologo -v quiet
 cd bin
 xvfb-run -a nunit-console -nologo RadTreeView.Tests.dll
