@@ -3,7 +3,7 @@
 # virtual display for the WinForms tests). The results are written to bin/TestResult.xml.
 set -eu
 cd "$(dirname "$0")/.."
-dotnet build build/Tests.csproj -nologo -v quiet
+dotnet build build/Tests/Tests.csproj -nologo -v quiet
 dotnet build example/builder/Builder.csproj -nologo -v quiet
 cd bin
 xvfb-run -a nunit-console -nologo RadTreeView.Tests.dll

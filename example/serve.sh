@@ -16,7 +16,7 @@ if [ "${1:-start}" = stop ]; then
 	exit 0
 fi
 
-dotnet build "$here/../build/WebControls.csproj" -nologo -v quiet
+dotnet build "$here/../build/WebControls/WebControls.csproj" -nologo -v quiet
 mkdir -p "$here/web/bin" "$here/web/RadControls/TreeView" "$run"
 cp "$here/../bin/RadTreeView.dll" "$here/web/bin/"
 cp -r "$here/../002_Telerik/src/WebControls/Skins" "$here/web/RadControls/TreeView/"
