@@ -197,9 +197,11 @@ namespace Telerik.WebControls
             // Remove control from the owner's ControlCollection
             foreach (RadTreeNode item in this.List)
             {
+                item.Owner = null;
                 ((Control)_owner).Controls.Remove( item );
             }
-            // Owners of the removed nodes are left as they were, and ids are not rebuilt.
+            // Owners of the removed nodes are cleared, as in RemoveAt, so a node added back is
+            // placed in the owner's Controls again; ids are not rebuilt.
             this.List.Clear();
         }
         

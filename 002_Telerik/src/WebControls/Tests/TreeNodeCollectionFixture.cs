@@ -125,6 +125,10 @@ namespace Telerik.WebControls.Tests
 
 			Assert.IsTrue(rNodes.Count==0);
 
+			// A cleared node added back is a child control of the owner again.
+			rNodes.Add(r);
+			Assert.IsTrue(this.treeView.Controls.Contains(r));
+
 		}
 
 		[Test]
