@@ -82,6 +82,7 @@ namespace Telerik.WebControls.Design
 					{
 						committed = true;
 					} 
+					dlg.Dispose();
 					return committed;
 				}
 				finally
@@ -122,6 +123,8 @@ namespace Telerik.WebControls.Design
 
 		#region Properties
         public RadTreeNodeCollection RadTreeNodes;
+		// Each node collection of the tree with the nodes it held when the dialog opened.
+		private System.Collections.Hashtable savedNodes = new System.Collections.Hashtable();
 		#endregion
 			
 		#region Constructor
@@ -143,8 +146,9 @@ namespace Telerik.WebControls.Design
             TheTreeView = theTreeView;
 			#region Fill treeView
             // Holds the control's live collection, so additions through RadTreeNodes change the
-            // control immediately, not only on OK.
+            // control immediately; what it held is kept for a close without OK.
             RadTreeNodes = theTreeView.Nodes;
+            SaveNodes(RadTreeNodes);
             System.Windows.Forms.TreeNode node;
 			foreach (RadTreeNode TheRadTreeNode in RadTreeNodes)
 			{
@@ -163,6 +167,39 @@ namespace Telerik.WebControls.Design
 		protected override void Dispose( bool disposing )
 		{
 			base.Dispose( disposing );
+		}
+		#endregion
+		#region Cancel
+		private void SaveNodes(RadTreeNodeCollection nodes)
+		{
+			savedNodes[nodes] = new System.Collections.ArrayList(nodes);
+			foreach (RadTreeNode subTNode in nodes)
+			{
+				SaveNodes(subTNode.Nodes);
+			}
+		}
+
+		/// <summary>
+		/// Closed without OK, every collection gets back the nodes it held when the dialog opened,
+		/// in their order, so the tree's nodes are as they were.
+		/// </summary>
+		protected override void OnClosed(EventArgs e)
+		{
+			if(this.DialogResult != DialogResult.OK)
+			{
+				foreach (RadTreeNodeCollection nodes in savedNodes.Keys)
+				{
+					nodes.Clear();
+				}
+				foreach (System.Collections.DictionaryEntry entry in savedNodes)
+				{
+					foreach (RadTreeNode subTNode in (System.Collections.ArrayList)entry.Value)
+					{
+						((RadTreeNodeCollection)entry.Key).Add(subTNode);
+					}
+				}
+			}
+			base.OnClosed(e);
 		}
 		#endregion
 		#region Event Handlers

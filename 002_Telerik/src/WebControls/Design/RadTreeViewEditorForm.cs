@@ -11,6 +11,9 @@ namespace Telerik.WebControls.Design
 
 		public RadTreeNodeCollection RadTreeNodes;
 
+		// Each node collection of the tree with the nodes it held when the dialog opened.
+		private System.Collections.Hashtable savedNodes = new System.Collections.Hashtable();
+
 		#endregion
 
 		public RadTreeViewEditorForm(RadTreeView theTreeView)
@@ -32,7 +35,9 @@ namespace Telerik.WebControls.Design
 
 			this.TheTreeView = theTreeView;
 
+			// The dialog edits the tree's own nodes; what they were is kept for a close without OK.
 			this.RadTreeNodes = theTreeView.Nodes;
+			SaveNodes(RadTreeNodes);
 
 			// Each RadTreeNode gets a WinForms TreeNode whose Tag holds it (set in LoadNodes);
 			// every handler casts Tag back, so every node added must carry one.
@@ -214,6 +219,38 @@ namespace Telerik.WebControls.Design
 		{
 			base.DialogResult = DialogResult.Cancel;
 			Close();
+		}
+
+		private void SaveNodes(RadTreeNodeCollection nodes)
+		{
+			savedNodes[nodes] = new System.Collections.ArrayList(nodes);
+			foreach(RadTreeNode item in nodes)
+			{
+				SaveNodes(item.Nodes);
+			}
+		}
+
+		/// <summary>
+		/// Closed without OK, every collection gets back the nodes it held when the dialog opened,
+		/// in their order, so the tree's nodes are as they were.
+		/// </summary>
+		protected override void OnClosed(System.EventArgs e)
+		{
+			if(this.DialogResult != DialogResult.OK)
+			{
+				foreach(RadTreeNodeCollection nodes in savedNodes.Keys)
+				{
+					nodes.Clear();
+				}
+				foreach(System.Collections.DictionaryEntry entry in savedNodes)
+				{
+					foreach(RadTreeNode item in (System.Collections.ArrayList)entry.Value)
+					{
+						((RadTreeNodeCollection)entry.Key).Add(item);
+					}
+				}
+			}
+			base.OnClosed(e);
 		}
 
 		#region RadTreeviewBuilder methods implementations

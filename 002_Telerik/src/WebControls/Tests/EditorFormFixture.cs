@@ -42,5 +42,22 @@ namespace Telerik.WebControls.Tests
 				form.Close();
 			}
 		}
+
+		[Test]
+		public void TestCancelKeepsNodes()
+		{
+			treeView.Nodes.Add(new RadTreeNode("A"));
+			treeView.Nodes.Add(new RadTreeNode("B"));
+			RadTreeViewEditorForm form = new RadTreeViewEditorForm(treeView);
+			form.Show();
+			form.treeView.SelectedNode = form.treeView.Nodes[0];
+			form.addChildItemButton.PerformClick();
+			form.treeView.SelectedNode = form.treeView.Nodes[1];
+			form.makeChildButton.PerformClick();
+			form.addRootItemButton.PerformClick();
+			form.btnCancel.PerformClick();
+			Assert.AreEqual("<Tree><Node Text=\"A\" /><Node Text=\"B\" /></Tree>", treeView.GetXml());
+			Assert.IsTrue(treeView.Controls.Contains(treeView.Nodes[1]));
+		}
 	}
 }
