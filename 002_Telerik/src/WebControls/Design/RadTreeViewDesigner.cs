@@ -432,7 +432,10 @@ namespace Telerik.WebControls.Design
 				return false;
 			}
 
-			return editor.ShowDialog() == DialogResult.OK;
+			using (editor)
+			{
+				return editor.ShowDialog() == DialogResult.OK;
+			}
 		}
 
 		/// <summary>
