@@ -28,11 +28,16 @@ namespace Telerik.WebControls
 
         object ICloneable.Clone()
         {
-            // Only DataMember and Text are copied. Every other field, the Depth and FormatString
-            // are reset to their defaults in the clone.
+            // Every setting that was set is copied: the DataMember, Depth, FormatString, the
+            // default values and the field mappings.
             RadTreeNodeBinding clone = new RadTreeNodeBinding();
-            clone.DataMember = this.DataMember;
-            clone.Text = this.Text;
+            if (_viewState != null)
+            {
+                foreach (string key in _viewState.Keys)
+                {
+                    clone.ViewState[key] = _viewState[key];
+                }
+            }
             return clone;
         }
 

@@ -326,6 +326,22 @@ namespace Telerik.WebControls.Tests
         }
 
         /// <summary>
+        /// A copy of a binding binds as the binding itself does.
+        /// </summary>
+        [Test]
+        public void TestBindingClone()
+        {
+            CreateDataSource();
+            RadTreeNodeBinding nodeBinding = new RadTreeNodeBinding();
+            nodeBinding.TextField = "Value";
+            nodeBinding.Depth = 1;
+            treeView.DataBindings.Add((RadTreeNodeBinding)((ICloneable)nodeBinding).Clone());
+            dotNet.LoadStage();
+            dotNet.RenderStage();
+            Assert.AreEqual("OneValue", treeView.Nodes[0].Nodes[0].Text);
+        }
+
+        /// <summary>
         /// No binding covers depth 1. The assertion expects a node with no matching binding and no
         /// DataTextField to show the XML element name, "Item".
         /// </summary>
