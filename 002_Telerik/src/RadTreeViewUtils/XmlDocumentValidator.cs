@@ -26,9 +26,9 @@ namespace Telerik.RadTreeviewUtils
             System.Xml.Schema.XmlSchemaCollection schemaCol = new XmlSchemaCollection();
 			schemaCol.Add("", xsdDoc);
 
-            // The document is re-serialized to ASCII bytes, so characters outside ASCII are
-            // replaced before validation.
-            System.Xml.XmlTextReader xmlReader = new System.Xml.XmlTextReader( new MemoryStream( System.Text.Encoding.ASCII.GetBytes( xmlDoc.OuterXml ) ) );
+            // The document is read back from its own text, so every character is validated as
+            // it stands.
+            System.Xml.XmlTextReader xmlReader = new System.Xml.XmlTextReader( new StringReader( xmlDoc.OuterXml ) );
 			xmlReader.XmlResolver = null;
 			System.Xml.XmlValidatingReader vreader = new XmlValidatingReader(xmlReader);
 			vreader.XmlResolver = null;
