@@ -62,6 +62,8 @@ namespace Telerik.WebControls.Tests
 			
 			this.dotNet.InitializeStage();
 			this.dotNet.MainForm.Controls.Add(this.treeView);
+			// Load comes before the click, as in a real request, so the click has the last word.
+			this.dotNet.MainPage.Load += new System.EventHandler(Page_Load);
 		
 			// The argument names the event and the client ID of the first root node, which the
 			// first request rendered as "RadTreeView1_t0".
@@ -73,6 +75,11 @@ namespace Telerik.WebControls.Tests
 			// Passes only if the handler ran and the node was restored with its text from the
 			// first request.
 			Assert.AreEqual("Item 1",this.label.Text);
+		}
+
+		private void Page_Load(object sender, System.EventArgs e)
+		{
+			label.Text = "Loaded";
 		}
 
 		private void RadMenu_MenuItemClick(object sender, Telerik.WebControls.RadTreeNodeEventArgs e)

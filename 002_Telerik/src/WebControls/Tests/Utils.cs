@@ -265,17 +265,6 @@ namespace Telerik.WebControls.Tests
 			// View state must be loaded before post data is processed so controls compare posted
 			// values against restored state.
 			loadViewState.Invoke(control, new object[] {ViewState});
-
-			//Load Post Data
-			MethodInfo processPostData = pageType.GetMethod(
-				"RaisePostBackEvent", BindingFlags.Instance | BindingFlags.NonPublic,
-				null, new Type[1] {postCollection.GetType()}, new ParameterModifier[0]);
-
-			// Mono has no such overload; its RaisePostBackEvents runs in LoadStage instead.
-			if(processPostData != null)
-			{
-				processPostData.Invoke(control, new object[] {postCollection});
-			}
 		}
 
 		private void CallPrerender(Control control)
@@ -328,12 +317,21 @@ namespace Telerik.WebControls.Tests
 				BindingFlags.Instance | BindingFlags.NonPublic);
 			raiseChangedEvents.Invoke(page, null);
 
-			// Mono raises the postback event after the post data and changed events.
+			// The postback event comes last, after the changed events: RaisePostBackEvents in
+			// Mono, RaisePostBackEvent(NameValueCollection) in ASP.NET.
 			MethodInfo raisePostBackEvents = pageType.GetMethod("RaisePostBackEvents",
 				BindingFlags.Instance | BindingFlags.NonPublic);
 			if (raisePostBackEvents != null)
 			{
 				raisePostBackEvents.Invoke(page, null);
+			}
+			MethodInfo processPostData = pageType.GetMethod(
+				"RaisePostBackEvent", BindingFlags.Instance | BindingFlags.NonPublic,
+				null, new Type[1] {postCollection.GetType()}, new ParameterModifier[0]);
+
+			if(processPostData != null)
+			{
+				processPostData.Invoke(page, new object[] {postCollection});
 			}
 		}
 
@@ -433,7 +431,7 @@ namespace Telerik.WebControls.Tests
 
 		/// <summary>
 		/// Order follows the real page lifecycle: restore view state from the previous render, then
-		/// post data and changed events, then Load.
+		/// post data, Load, and then the changed and postback events.
 		/// </summary>
 		public void LoadStage()
 		{
@@ -448,9 +446,12 @@ namespace Telerik.WebControls.Tests
 			if (_mainPage.IsPostBack)
 			{
 				CallLoadPostData(_mainPage);
-				CallRaiseChangedEvents(_mainPage);
 			}
 			CallOnLoad(_mainPage);
+			if (_mainPage.IsPostBack)
+			{
+				CallRaiseChangedEvents(_mainPage);
+			}
 		
 		}
 		/// <summary>
