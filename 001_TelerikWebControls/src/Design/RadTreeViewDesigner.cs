@@ -124,12 +124,12 @@ namespace Telerik.WebControls.Design
 
 		/// <summary>
 		/// Renders one node and its subtree as nested DIVs, each level indented 16px relative to
-		/// its parent DIV, e.g. level 2 gives padding-left 32px.
+		/// its parent DIV, e.g. level 2 stands 32px in.
 		/// </summary>
 		public void GetNodeDesignTimeHtml(RadTreeNode node, HtmlGenericControl currentElement, int level)
 		{
 			HtmlGenericControl div = new HtmlGenericControl("DIV");
-			div.Style["padding-left"] = (level * 16).ToString() + "px";
+			div.Style["padding-left"] = (level > 0 ? 16 : 0).ToString() + "px";
 			div.InnerHtml = node.Text;
 			currentElement.Controls.Add(div);
 			
