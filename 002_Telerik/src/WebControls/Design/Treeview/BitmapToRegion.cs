@@ -33,7 +33,9 @@ namespace Telerik.WebControls.Design.Treeview
 			if (transparencyKey != Color.FromArgb(255, 0, 255))
 			{
 				resultPath.AddRectangle(new Rectangle(0, 0, width, height));
-				return new Region(resultPath);
+				Region rectangleRegion = new Region(resultPath);
+				resultPath.Dispose();
+				return rectangleRegion;
 			}
 
 			for (int j = 0; j < height; j++)
@@ -54,6 +56,7 @@ namespace Telerik.WebControls.Design.Treeview
 			}
 
 			Region region = new Region(resultPath);
+			resultPath.Dispose();
 			return region;
 		}
 	}
