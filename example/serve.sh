@@ -19,7 +19,7 @@ fi
 dotnet build "$here/../build/WebControls/WebControls.csproj" -nologo -v quiet
 mkdir -p "$here/web/bin" "$here/web/RadControls/TreeView" "$run"
 cp "$here/../bin/RadTreeView.dll" "$here/web/bin/"
-cp -r "$here/../002_Telerik/src/WebControls/Skins" "$here/web/RadControls/TreeView/"
+cp -r "$here/../src/WebControls/Skins" "$here/web/RadControls/TreeView/"
 
 fastcgi-mono-server4 /applications=/:"$here/web" /socket=tcp:127.0.0.1:$fastcgi_port > "$run/fastcgi.log" 2>&1 &
 echo $! > "$run/fastcgi.pid"
