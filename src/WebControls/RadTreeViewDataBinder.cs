@@ -3,8 +3,6 @@ using System.Collections;
 using System.ComponentModel;
 using System.Data;
 using System.Web.UI;
-using Telerik.WebControls;
-
 using System.Globalization;
 
 namespace Telerik.WebControls
@@ -70,40 +68,38 @@ namespace Telerik.WebControls
         {
             if (dataSource != null)
             {
-                IListSource source1 = dataSource as IListSource;
-                if (source1 != null)
+                IListSource listSource = dataSource as IListSource;
+                if (listSource != null)
                 {
-                    IList list1 = source1.GetList();
-                    if (!source1.ContainsListCollection)
+                    IList list = listSource.GetList();
+                    if (!listSource.ContainsListCollection)
                     {
-                        return list1;
+                        return list;
                     }
-                    if ((list1 != null) && (list1 is ITypedList))
+                    if ((list != null) && (list is ITypedList))
                     {
-                        ITypedList list2 = (ITypedList)list1;
-                        PropertyDescriptorCollection descriptors1 = list2.GetItemProperties(new PropertyDescriptor[0]);
-                        if ((descriptors1 == null) || (descriptors1.Count == 0))
+                        PropertyDescriptorCollection members = ((ITypedList)list).GetItemProperties(new PropertyDescriptor[0]);
+                        if ((members == null) || (members.Count == 0))
                         {
                             throw new ArgumentException("DataSet without DataMembers.");
                         }
-                        PropertyDescriptor descriptor1 = null;
+                        PropertyDescriptor member = null;
                         if ((dataMember != null) && (dataMember.Length != 0))
                         {
-                            descriptor1 = descriptors1.Find(dataMember, true);
+                            member = members.Find(dataMember, true);
                         }
                         else
                         {
-                            descriptor1 = descriptors1[0];
+                            member = members[0];
                         }
-                        if (descriptor1 != null)
+                        if (member != null)
                         {
                             // The member's list is read through the first row of the container
                             // list.
-                            object obj1 = list1[0];
-                            object obj2 = descriptor1.GetValue(obj1);
-                            if ((obj2 != null) && (obj2 is IEnumerable))
+                            object memberList = member.GetValue(list[0]);
+                            if ((memberList != null) && (memberList is IEnumerable))
                             {
-                                return (IEnumerable)obj2;
+                                return (IEnumerable)memberList;
                             }
                         }
                         throw new ArgumentException("Missing DataMember " + dataMember);
@@ -121,7 +117,7 @@ namespace Telerik.WebControls
         /// A missing or empty text field falls back to the item's ToString(). Value and NavigateUrl
         /// stay unset when their field yields nothing.
         /// </summary>
-        private void SetItemPropeties(RadTreeNode item, object dataItem)
+        private void SetItemProperties(RadTreeNode item, object dataItem)
         {
             PropertyDescriptorCollection properties = TypeDescriptor.GetProperties(dataItem);
             string text = Eval(_treeView.DataTextField, dataItem, properties);
@@ -161,20 +157,20 @@ namespace Telerik.WebControls
         /// </summary>
         private string Eval(string expression, object dataItem, PropertyDescriptorCollection properties)
         {
-            PropertyDescriptor desc1 = properties.Find(expression, true);
-            if (desc1 == null)
+            PropertyDescriptor field = properties.Find(expression, true);
+            if (field == null)
             {
                 return string.Empty;
 
             }
-            return desc1.GetValue(dataItem).ToString();
+            return field.GetValue(dataItem).ToString();
         }
 
         private RadTreeNode CreateTreeNode(object dataItem, string dataMember, int depth)
         {
             RadTreeNode node = new RadTreeNode();
 
-            SetItemPropeties(node, dataItem);
+            SetItemProperties(node, dataItem);
 
             // A binding matched by data member and depth overrides the plain field values. Without
             // one, site map items supply their own name, URL, value and description.
@@ -238,12 +234,12 @@ namespace Telerik.WebControls
             return data.Copy();
         }
 
-        internal void BindRootItems(string parentColumnName, DataTable view, DataRelation relation)
+        internal void BindRootItems(string parentColumnName, DataTable table, DataRelation relation)
         {
             // FindRows below needs the default view sorted on the key column.
-            view.DefaultView.Sort = relation.ParentColumns[0].ColumnName;
+            table.DefaultView.Sort = relation.ParentColumns[0].ColumnName;
 
-            foreach (DataRow row in view.Rows)
+            foreach (DataRow row in table.Rows)
             {
                 // Rows whose parent ID is DBNull are roots. Rows whose parent is missing never
                 // appear, because the relation rejects them.
@@ -273,23 +269,23 @@ namespace Telerik.WebControls
 
         public DataTable ConvertDataViewToDataTable(DataView dataView)
         {
-            DataTable table1 = dataView.Table.Clone();
-            foreach (DataRowView view1 in dataView)
+            DataTable table = dataView.Table.Clone();
+            foreach (DataRowView rowView in dataView)
             {
-                table1.ImportRow(view1.Row);
+                table.ImportRow(rowView.Row);
             }
-            return table1;
+            return table;
         }
-        private void ApplyBinding(RadTreeNode newItem, object item, RadTreeNodeBinding binding)
+        private void ApplyBinding(RadTreeNode node, object dataItem, RadTreeNodeBinding binding)
         {
-            this.MapBindingToStringProperty("Text", newItem, item, binding, true);
-            this.MapBindingToStringProperty("Value", newItem, item, binding, false);
-            this.MapBindingToStringProperty("NavigateUrl", newItem, item, binding, false);
-            this.MapBindingToStringProperty("ToolTip", newItem, item, binding, false);
-            this.MapBindingToStringProperty("ImageUrl", newItem, item, binding, false);
-            this.MapBindingToStringProperty("ImageExpandedUrl", newItem, item, binding, false);
-            this.MapBindingToStringProperty("Target", newItem, item, binding, false);
-            this.MapBindingToBoolProperty("Enabled", true, newItem, item, binding);
+            this.MapBindingToStringProperty("Text", node, dataItem, binding, true);
+            this.MapBindingToStringProperty("Value", node, dataItem, binding, false);
+            this.MapBindingToStringProperty("NavigateUrl", node, dataItem, binding, false);
+            this.MapBindingToStringProperty("ToolTip", node, dataItem, binding, false);
+            this.MapBindingToStringProperty("ImageUrl", node, dataItem, binding, false);
+            this.MapBindingToStringProperty("ImageExpandedUrl", node, dataItem, binding, false);
+            this.MapBindingToStringProperty("Target", node, dataItem, binding, false);
+            this.MapBindingToBoolProperty("Enabled", true, node, dataItem, binding);
         }
 
         /// <summary>
@@ -297,16 +293,16 @@ namespace Telerik.WebControls
         /// binding's fixed value. If the named field is missing, the item's ToString() is used. The
         /// format string applies to Text only.
         /// </summary>
-        private void MapBindingToStringProperty(string property, RadTreeNode RadTreeNode,
+        private void MapBindingToStringProperty(string property, RadTreeNode node,
             object dataItem, RadTreeNodeBinding binding, bool useFormatString)
         {
             PropertyDescriptorCollection dataProperties = TypeDescriptor.GetProperties(dataItem);
-            PropertyDescriptorCollection itemRadTreeNodeBindingProperties = TypeDescriptor.GetProperties(binding);
-            PropertyDescriptorCollection RadTreeNodeProperties = TypeDescriptor.GetProperties(RadTreeNode);
-            PropertyDescriptor RadTreeNodePropertyDescriptor = RadTreeNodeProperties.Find(property, true);
+            PropertyDescriptorCollection bindingProperties = TypeDescriptor.GetProperties(binding);
+            PropertyDescriptorCollection nodeProperties = TypeDescriptor.GetProperties(node);
+            PropertyDescriptor nodeProperty = nodeProperties.Find(property, true);
             string dataBindingResult = string.Empty;
 
-            string columnName = (string)itemRadTreeNodeBindingProperties.Find(property + "Field", true).GetValue(binding);
+            string columnName = (string)bindingProperties.Find(property + "Field", true).GetValue(binding);
 
             if (columnName.Length > 0)
             {
@@ -314,7 +310,7 @@ namespace Telerik.WebControls
                 if (propertyDescriptor == null)
                 {
 
-                    RadTreeNodePropertyDescriptor.SetValue(RadTreeNode, dataItem.ToString());
+                    nodeProperty.SetValue(node, dataItem.ToString());
                     return;
                 }
                 object dataBindingValue = propertyDescriptor.GetValue(dataItem);
@@ -333,14 +329,14 @@ namespace Telerik.WebControls
                 }
             }
 
-            string bindingResult = (string)itemRadTreeNodeBindingProperties.Find(property, true).GetValue(binding);
+            string bindingResult = (string)bindingProperties.Find(property, true).GetValue(binding);
             if (((dataBindingResult == null) || (dataBindingResult.Length == 0)) && (bindingResult != null) && (bindingResult.Length > 0))
             {
                 dataBindingResult = bindingResult;
             }
 
             // An empty result is not written when the tree-level field already set this property,
-            // so it keeps what SetItemPropeties put there.
+            // so it keeps what SetItemProperties put there.
             if (dataBindingResult == "")
             {
                 if ((property == "Text" && !string.IsNullOrEmpty(_treeView.DataTextField))
@@ -350,19 +346,19 @@ namespace Telerik.WebControls
             }
 
 
-            RadTreeNodePropertyDescriptor.SetValue(RadTreeNode, dataBindingResult);
+            nodeProperty.SetValue(node, dataBindingResult);
         }
 
-        private void MapBindingToBoolProperty(string property, bool defaultValue, RadTreeNode RadTreeNode,
+        private void MapBindingToBoolProperty(string property, bool defaultValue, RadTreeNode node,
             object dataItem, RadTreeNodeBinding binding)
         {
             PropertyDescriptorCollection dataProperties = TypeDescriptor.GetProperties(dataItem);
-            PropertyDescriptorCollection itemRadTreeNodeBindingProperties = TypeDescriptor.GetProperties(binding);
-            PropertyDescriptorCollection RadTreeNodeProperties = TypeDescriptor.GetProperties(RadTreeNode);
+            PropertyDescriptorCollection bindingProperties = TypeDescriptor.GetProperties(binding);
+            PropertyDescriptorCollection nodeProperties = TypeDescriptor.GetProperties(node);
 
             bool dataBindingResult = defaultValue;
 
-            string columnName = (string)itemRadTreeNodeBindingProperties.Find(property + "Field", true).GetValue(binding);
+            string columnName = (string)bindingProperties.Find(property + "Field", true).GetValue(binding);
 
             if (columnName.Length > 0)
             {
@@ -382,11 +378,11 @@ namespace Telerik.WebControls
             }
             else
             {
-                dataBindingResult = (bool)itemRadTreeNodeBindingProperties.Find(property, true).GetValue(binding);
+                dataBindingResult = (bool)bindingProperties.Find(property, true).GetValue(binding);
             }
 
-            PropertyDescriptor RadTreeNodePropertyDescriptor = RadTreeNodeProperties.Find(property, true);
-            RadTreeNodePropertyDescriptor.SetValue(RadTreeNode, dataBindingResult);
+            PropertyDescriptor nodeProperty = nodeProperties.Find(property, true);
+            nodeProperty.SetValue(node, dataBindingResult);
 
         }
 
@@ -401,13 +397,13 @@ namespace Telerik.WebControls
                 IHierarchyData data = enumerable.GetHierarchyData(item);
                 if (data != null)
                 {
-                    RadTreeNode item2 = this.BindToHierarchyData(nodes, item, data, depth);
+                    RadTreeNode node = this.BindToHierarchyData(nodes, item, data, depth);
                     if (data.HasChildren)
                     {
-                        IHierarchicalEnumerable enumerable2 = data.GetChildren();
-                        if (enumerable2 != null)
+                        IHierarchicalEnumerable children = data.GetChildren();
+                        if (children != null)
                         {
-                            this.BindToIHierarchicalEnumerable(item2.Nodes, enumerable2, depth + 1);
+                            this.BindToIHierarchicalEnumerable(node.Nodes, children, depth + 1);
                         }
                     }
                 }
