@@ -29,14 +29,14 @@ namespace Telerik.WebControls
             _owner = owner;
         }
         /// <summary>
-        /// Adds specified RadTreeViewItem to the Collection
+        /// Adds specified RadTreeNode to the Collection
         /// </summary>
         public void Add(RadTreeNode item)
         {
             AddAt(this.List.Count, item, false);
         }
         /// <summary>
-        /// Adds array of RadTreeViewItem
+        /// Adds array of RadTreeNode
         /// </summary>
         public void AddRange(RadTreeNode[] items)
         {
@@ -136,7 +136,7 @@ namespace Telerik.WebControls
         }
 
         /// <summary>
-        /// Generates id for specified RadTreeViewItem
+        /// Generates id for specified RadTreeNode
         /// </summary>
         private void GenerateItemId(RadTreeNode item)
         {
@@ -149,7 +149,7 @@ namespace Telerik.WebControls
         }
 
         /// <summary>
-        /// Gets the index of the specified RadTreeViewItem
+        /// Gets the index of the specified RadTreeNode
         /// </summary>
         public int IndexOf(RadTreeNode item)
         {
@@ -157,7 +157,7 @@ namespace Telerik.WebControls
         }
 
         /// <summary>
-        /// Determines whether the collection contains specified RadTreeViewItem
+        /// Determines whether the collection contains specified RadTreeNode
         /// </summary>
         public bool Contains(RadTreeNode item)
         {
@@ -165,7 +165,7 @@ namespace Telerik.WebControls
         }
 
         /// <summary>
-        /// Removes specified RadTreeViewItem from the collection
+        /// Removes specified RadTreeNode from the collection
         /// </summary>
         public void Remove(RadTreeNode item)
         {
@@ -175,7 +175,7 @@ namespace Telerik.WebControls
         }
 
         /// <summary>
-        /// Removes RadTreeViewItem from specified index
+        /// Removes RadTreeNode from specified index
         /// </summary>
         public void RemoveAt(int index)
         {
@@ -206,7 +206,7 @@ namespace Telerik.WebControls
         }
         
 		/// <summary>
-		/// Gets or sets specified RadTreeViewItem
+		/// Gets or sets specified RadTreeNode
 		/// </summary>
 		public RadTreeNode this[int index]
 		{
@@ -240,23 +240,23 @@ namespace Telerik.WebControls
         {
             if (savedState != null)
             {
-                object[] array = (object[])savedState;
+                object[] nodeStates = (object[])savedState;
                 // Saved entries pair with existing nodes by position; only the shorter length is
                 // loaded here.
-                int num = Math.Min(this.List.Count, array.Length);
-                for (int i = 0; i < num; i++)
+                int pairedCount = Math.Min(this.List.Count, nodeStates.Length);
+                for (int i = 0; i < pairedCount; i++)
                 {
-                    ((IStateManager)this[i]).LoadViewState(array[i]);
+                    ((IStateManager)this[i]).LoadViewState(nodeStates[i]);
                 }
                 // Extra saved entries become new nodes through Add, so they get ids, the owner and
                 // tracking as usual; null entries are skipped and make no node.
-                for (int j = this.List.Count; j < array.Length; j++)
+                for (int j = this.List.Count; j < nodeStates.Length; j++)
                 {
-                    if (array[j] != null)
+                    if (nodeStates[j] != null)
                     {
                         RadTreeNode item = new RadTreeNode();
                         this.Add(item);
-                        ((IStateManager)item).LoadViewState(array[j]);
+                        ((IStateManager)item).LoadViewState(nodeStates[j]);
                     }
                 }
             }
@@ -270,12 +270,12 @@ namespace Telerik.WebControls
             int count = this.List.Count;
             // Each slot matches the node's position, which LoadViewState relies on when pairing
             // entries back.
-            object[] objArray = new object[count ];
+            object[] nodeStates = new object[count];
             bool dirty = false;
             for (int i = 0; i < count; i++)
             {
-                objArray[i] = ((IStateManager)this.List[i]).SaveViewState();
-                if (objArray[i] != null)
+                nodeStates[i] = ((IStateManager)this.List[i]).SaveViewState();
+                if (nodeStates[i] != null)
                 {
                     dirty = true;
                 }
@@ -285,7 +285,7 @@ namespace Telerik.WebControls
             {
                 return null;
             }
-            return objArray;
+            return nodeStates;
         }
 
         /// <summary>
@@ -319,11 +319,11 @@ namespace Telerik.WebControls
 
 
 
-		internal void SetUpNodes(RadTreeView RadTreeView)
+		internal void SetUpNodes(RadTreeView treeView)
 		{
             // The tree view is stored before the walk so later adds to this collection call
             // SetUpNodes too.
-            _treeView = RadTreeView;
+            _treeView = treeView;
 			foreach(RadTreeNode node in this)
 			{
 				// Nodes already attached to a tree view are not set up again, but their children
@@ -332,7 +332,7 @@ namespace Telerik.WebControls
 				{
 					_treeView.SetUpTreeViewNode(_owner, node, null, false);
 				}
-					node.Nodes.SetUpNodes(RadTreeView);
+					node.Nodes.SetUpNodes(treeView);
 			}
 		}
 
