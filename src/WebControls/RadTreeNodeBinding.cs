@@ -100,12 +100,12 @@ namespace Telerik.WebControls
             {
                 // A missing entry means the default of empty. The collection treats an empty
                 // DataMember as matching any member.
-                object obj1 = ViewState["DataMember"];
-                if (obj1 == null)
+                object dataMember = ViewState["DataMember"];
+                if (dataMember == null)
                 {
                     return string.Empty;
                 }
-                return (string)obj1;
+                return (string)dataMember;
             }
             set
             {
@@ -137,12 +137,12 @@ namespace Telerik.WebControls
         {
             get
             {
-                object obj1 = ViewState["Text"];
-                if (obj1 == null)
+                object text = ViewState["Text"];
+                if (text == null)
                 {
                     return string.Empty;
                 }
-                return (string)obj1;
+                return (string)text;
             }
             set
             {
@@ -158,12 +158,12 @@ namespace Telerik.WebControls
         {
             get
             {
-                object obj1 = ViewState["TextField"];
-                if (obj1 == null)
+                object textField = ViewState["TextField"];
+                if (textField == null)
                 {
                     return string.Empty;
                 }
-                return (string)obj1;
+                return (string)textField;
             }
             set
             {
@@ -484,12 +484,12 @@ namespace Telerik.WebControls
             get
             {
                 // The unboxing cast assumes only int values are ever stored under "Depth".
-                object obj1 = ViewState["Depth"];
-                if (obj1 == null)
+                object depth = ViewState["Depth"];
+                if (depth == null)
                 {
                     return -1;
                 }
-                return (int)obj1;
+                return (int)depth;
             }
             set
             {
@@ -502,12 +502,12 @@ namespace Telerik.WebControls
         {
             get
             {
-                object obj1 = ViewState["FormatString"];
-                if (obj1 == null)
+                object formatString = ViewState["FormatString"];
+                if (formatString == null)
                 {
                     return string.Empty;
                 }
-                return (string)obj1;
+                return (string)formatString;
             }
             set
             {
