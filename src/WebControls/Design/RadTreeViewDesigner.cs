@@ -63,12 +63,12 @@ namespace Telerik.WebControls.Design
 		protected override void DataBind(BaseDataBoundControl dataBoundControl)
 		{
 			this.UpdateBindingsDataSourceSchema();
-			RadTreeView _treeView = (RadTreeView)dataBoundControl;
+			RadTreeView treeView = (RadTreeView)dataBoundControl;
 			// Binds only when a DataSourceID or DataSource is set, so a tree with static nodes
 			// keeps them in design view.
-			if (((_treeView.DataSourceID != null) && (_treeView.DataSourceID.Length > 0)) || (_treeView.DataSource != null))
+			if (((treeView.DataSourceID != null) && (treeView.DataSourceID.Length > 0)) || (treeView.DataSource != null))
 			{
-				base.DataBind(_treeView);
+				base.DataBind(treeView);
 			}
 		}
 		#region template editing
@@ -83,28 +83,28 @@ namespace Telerik.WebControls.Design
 		{
 			get
 			{
-				TemplateGroupCollection collection1 = base.TemplateGroups;
+				TemplateGroupCollection groups = base.TemplateGroups;
 				if (this._templateGroups == null)
 				{
 					this._templateGroups = new TemplateGroupCollection();
-					TemplateGroup group1 = new TemplateGroup("RadTreeView Node Template");
-					TemplateDefinition definition1 = new TemplateDefinition(this, "Node Template", this.Component, "NodeTemplate");
-					definition1.SupportsDataBinding = true;
-					group1.AddTemplateDefinition(definition1);
-					this._templateGroups.Add(group1);
-					TemplateGroup group2 = new TemplateGroup("Node Templates");
+					TemplateGroup treeGroup = new TemplateGroup("RadTreeView Node Template");
+					TemplateDefinition treeTemplate = new TemplateDefinition(this, "Node Template", this.Component, "NodeTemplate");
+					treeTemplate.SupportsDataBinding = true;
+					treeGroup.AddTemplateDefinition(treeTemplate);
+					this._templateGroups.Add(treeGroup);
+					TemplateGroup nodeGroup = new TemplateGroup("Node Templates");
 					// Each node gets its own "NodeTemplate" definition, captioned by its Text.
 					// Nodes with equal Text therefore show identical captions.
 					foreach (RadTreeNode node in this._treeView.GetAllNodes())
 					{
-						TemplateDefinition definition2 = new TemplateDefinition(this, node.Text, node, "NodeTemplate");
-						definition2.SupportsDataBinding = true;
-						group2.AddTemplateDefinition(definition2);
+						TemplateDefinition nodeTemplate = new TemplateDefinition(this, node.Text, node, "NodeTemplate");
+						nodeTemplate.SupportsDataBinding = true;
+						nodeGroup.AddTemplateDefinition(nodeTemplate);
 					}
-					this._templateGroups.Add(group2);
+					this._templateGroups.Add(nodeGroup);
 				}
-				collection1.AddRange(this._templateGroups);
-				return collection1;
+				groups.AddRange(this._templateGroups);
+				return groups;
 			}
 		}
 
@@ -115,28 +115,28 @@ namespace Telerik.WebControls.Design
 		/// <summary>
 		/// Swaps the component's descriptor for one on this designer with extra attributes, so the
 		/// designer's same-named property below is what the grid edits. The named property must
-		/// already be in the dictionary, or descriptor1 is null and the call throws.
+		/// already be in the dictionary, or descriptor is null and the call throws.
 		/// </summary>
 		void CreateProperty(string propertyName, IDictionary properties, Attribute[] attributes)
 		{
-			PropertyDescriptor descriptor1 = (PropertyDescriptor)properties[propertyName];
-			properties[descriptor1.Name] =
-				TypeDescriptor.CreateProperty(this.GetType(), descriptor1, attributes);
+			PropertyDescriptor descriptor = (PropertyDescriptor)properties[propertyName];
+			properties[descriptor.Name] =
+				TypeDescriptor.CreateProperty(this.GetType(), descriptor, attributes);
 		}
 
 		protected override void PreFilterProperties(IDictionary properties) 
 		{
 			base.PreFilterProperties(properties);
 
-			Attribute[] attributes1 = new Attribute[1];
+			Attribute[] fieldAttributes = new Attribute[1];
 			// DataFieldConverter offers the columns of the bound source as choices for these field
 			// properties.
-			attributes1[0] = new TypeConverterAttribute(typeof(DataFieldConverter));
-			this.CreateProperty("DataTextField", properties, attributes1);
-			this.CreateProperty("DataValueField", properties, attributes1);
-			this.CreateProperty("DataNavigateUrlField", properties, attributes1);
-			this.CreateProperty("DataFieldID", properties, attributes1);
-			this.CreateProperty("DataFieldParentID", properties, attributes1);
+			fieldAttributes[0] = new TypeConverterAttribute(typeof(DataFieldConverter));
+			this.CreateProperty("DataTextField", properties, fieldAttributes);
+			this.CreateProperty("DataValueField", properties, fieldAttributes);
+			this.CreateProperty("DataNavigateUrlField", properties, fieldAttributes);
+			this.CreateProperty("DataFieldID", properties, fieldAttributes);
+			this.CreateProperty("DataFieldParentID", properties, fieldAttributes);
 			this.CreateProperty("Nodes", properties,
 				new Attribute[] { new EditorAttribute(typeof(TreeNodeCollectionEditor).FullName, typeof(UITypeEditor).FullName) });
 
@@ -239,20 +239,20 @@ namespace Telerik.WebControls.Design
 		{
 			// Renders the preview control, not the component, so design-time rebuilding never
 			// touches the persisted control.
-			RadTreeView rtb = (RadTreeView)this.ViewControl;
+			RadTreeView previewTree = (RadTreeView)this.ViewControl;
 			string html = this.GetEmptyDesignTimeHtml();
 
 			try
 			{
 				UpdateTreeView();
 
-				RadTreeViewRenderer renderer = new RadTreeViewRenderer(rtb);
+				RadTreeViewRenderer renderer = new RadTreeViewRenderer(previewTree);
 
 				html = renderer.RenderAllHtml();
 
 				StringWriter styleWriter = new StringWriter();
 				HtmlTextWriter htmlStyleWriter = new HtmlTextWriter(styleWriter);
-				rtb.RenderDesignTimeStyleSheet(htmlStyleWriter);
+				previewTree.RenderDesignTimeStyleSheet(htmlStyleWriter);
 
 				// The rendered markup is expected to end with the six characters "</div>". These
 				// are cut off so the design-time stylesheet lands inside the outer div. For
@@ -261,7 +261,7 @@ namespace Telerik.WebControls.Design
 
 				// The markup is still rendered first, but a tree with no nodes shows the
 				// placeholder instead, pointing the user to the builder.
-				if (rtb.Nodes.Count == 0) {
+				if (previewTree.Nodes.Count == 0) {
 					html = this.GetEmptyDesignTimeHtml();
 				}
 
@@ -486,8 +486,8 @@ namespace Telerik.WebControls.Design
 		DialogResult System.Windows.Forms.Design.IWindowsFormsEditorService.ShowDialog(System.Windows.Forms.Form dialog)
 		{
 			// Dialogs go through the host's IUIService so they are parented to the IDE window.
-			System.Windows.Forms.Design.IUIService UISvc = (System.Windows.Forms.Design.IUIService)this.Component.Site.GetService(typeof(System.Windows.Forms.Design.IUIService));
-			return UISvc.ShowDialog(dialog);
+			System.Windows.Forms.Design.IUIService uiService = (System.Windows.Forms.Design.IUIService)this.Component.Site.GetService(typeof(System.Windows.Forms.Design.IUIService));
+			return uiService.ShowDialog(dialog);
 		}
 
 		#endregion
