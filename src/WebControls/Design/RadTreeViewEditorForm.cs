@@ -7,7 +7,7 @@ namespace Telerik.WebControls.Design
 	{
 		#region Private/protected/public  members
 
-		private RadTreeView TheTreeView;
+		private RadTreeView radTreeView;
 
 		public RadTreeNodeCollection RadTreeNodes;
 
@@ -16,11 +16,11 @@ namespace Telerik.WebControls.Design
 
 		#endregion
 
-		public RadTreeViewEditorForm(RadTreeView theTreeView)
+		public RadTreeViewEditorForm(RadTreeView radTreeView)
 		{
 			// With a ContentFile set, the form cancels and closes before InitializeComponent, so
 			// no controls are built and the caller sees DialogResult.Cancel.
-			if(theTreeView.ContentFile != string.Empty)
+			if(radTreeView.ContentFile != string.Empty)
 			{
 				MessageBox.Show("You have specified the ContentFile property for the RadTreeView and you cannot edit its RadTreeNodes collection inline.\nClear the ContentFile property if you want to use the built-in editor.",
 					"Error",
@@ -33,10 +33,10 @@ namespace Telerik.WebControls.Design
 
 			InitializeComponent();
 
-			this.TheTreeView = theTreeView;
+			this.radTreeView = radTreeView;
 
 			// The dialog edits the tree's own nodes; what they were is kept for a close without OK.
-			this.RadTreeNodes = theTreeView.Nodes;
+			this.RadTreeNodes = radTreeView.Nodes;
 			SaveNodes(RadTreeNodes);
 
 			// Each RadTreeNode gets a WinForms TreeNode whose Tag holds it (set in LoadNodes);
@@ -70,7 +70,7 @@ namespace Telerik.WebControls.Design
 			base.Close();
 		}
 
-		private void CancelButton2_Click(object sender, System.EventArgs e)
+		private void CancelButton_Click(object sender, System.EventArgs e)
 		{
 			this.DialogResult = DialogResult.Cancel;
 			base.Close();
@@ -127,7 +127,7 @@ namespace Telerik.WebControls.Design
 
 			// Root nodes have a null Parent and live in the tree's own Nodes collection.
 			if(nodeToRemove.Parent == null)
-				TheTreeView.Nodes.Remove(nodeToRemove);
+				radTreeView.Nodes.Remove(nodeToRemove);
 			else
 				nodeToRemove.Parent.Nodes.Remove(nodeToRemove);
 
@@ -175,7 +175,7 @@ namespace Telerik.WebControls.Design
 			this.btnOK.Click += new System.EventHandler(this.OKButton_Click);
 
 			this.btnCancel.Name = "btnCancel";
-			this.btnCancel.Click += new System.EventHandler(this.CancelButton2_Click);
+			this.btnCancel.Click += new System.EventHandler(this.CancelButton_Click);
 
 			this.addRootItemButton.Name = "addRootItemButton";
 			this.addRootItemButton.Click += new System.EventHandler(this.AddRootButton_Click);
@@ -202,10 +202,10 @@ namespace Telerik.WebControls.Design
 		#endregion
 
 
-		private void LoadNodes(RadTreeNode RadTreeNode, TreeNode treeNode)
+		private void LoadNodes(RadTreeNode radTreeNode, TreeNode treeNode)
 		{
-			treeNode.Tag = RadTreeNode;
-			foreach(RadTreeNode item in RadTreeNode.Nodes)
+			treeNode.Tag = radTreeNode;
+			foreach(RadTreeNode item in radTreeNode.Nodes)
 			{
 				// A node with empty Text is shown by its ID.
 				TreeNode node = new TreeNode(string.Empty == item.Text ? item.ID : item.Text);
@@ -291,7 +291,7 @@ namespace Telerik.WebControls.Design
 			if (destinationNode != null)
 				destinationNode.Nodes.Insert(index, sourceNode);
 			else
-				TheTreeView.Nodes.Insert(index, sourceNode);
+				radTreeView.Nodes.Insert(index, sourceNode);
 		}
 
 		protected override void MoveDown(int index, object source, object destination)
