@@ -119,7 +119,7 @@ namespace Telerik.WebControls.Design
 	/// </summary>
 	public class RadTreeViewEditorForm : Treeview.ControlBuilderForm
 	{
-        private RadTreeView TheTreeView;
+        private RadTreeView radTreeView;
 
 		#region Properties
         public RadTreeNodeCollection RadTreeNodes;
@@ -128,11 +128,11 @@ namespace Telerik.WebControls.Design
 		#endregion
 			
 		#region Constructor
-		public RadTreeViewEditorForm(RadTreeView theTreeView)
+		public RadTreeViewEditorForm(RadTreeView radTreeView)
 		{
 			// The constructor closes early with Cancel and skips InitializeComponent when
 			// ContentFile is set.
-			if(theTreeView.ContentFile != string.Empty)
+			if(radTreeView.ContentFile != string.Empty)
 			{
 				MessageBox.Show("You have specified the ContentFile property for the RadTreeView and you cannot edit its RadTreeNodes collection inline.\n" + 
 					"Clear the ContentFile property if you want to use the built-in editor.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -143,19 +143,19 @@ namespace Telerik.WebControls.Design
 
 			InitializeComponent();
 
-            TheTreeView = theTreeView;
+            radTreeView = radTreeView;
 			#region Fill treeView
             // Holds the control's live collection, so additions through RadTreeNodes change the
             // control immediately; what it held is kept for a close without OK.
-            RadTreeNodes = theTreeView.Nodes;
+            RadTreeNodes = radTreeView.Nodes;
             SaveNodes(RadTreeNodes);
             System.Windows.Forms.TreeNode node;
-			foreach (RadTreeNode TheRadTreeNode in RadTreeNodes)
+			foreach (RadTreeNode radTreeNode in RadTreeNodes)
 			{
 				// Root nodes use Text even when it is empty; only deeper nodes fall back to ID, in
 				// LoadNodes.
-				node = new System.Windows.Forms.TreeNode(TheRadTreeNode.Text);
-				LoadNodes(TheRadTreeNode, node);
+				node = new System.Windows.Forms.TreeNode(radTreeNode.Text);
+				LoadNodes(radTreeNode, node);
 				treeView.Nodes.Add(node);
 			}
 			#endregion
@@ -210,18 +210,18 @@ namespace Telerik.WebControls.Design
 			this.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.Close();
 		}
-		private void CancelButton2_Click(object sender, System.EventArgs e)
+		private void CancelButton_Click(object sender, System.EventArgs e)
 		{
 			this.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			this.Close();
 		}
 		private void AddRootButton_Click(object sender, System.EventArgs e)
 		{
-			RadTreeNode newReadTreeNode = new RadTreeNode();
-			newReadTreeNode.Text = "New Item";
-			RadTreeNodes.Add(newReadTreeNode);
+			RadTreeNode newRadTreeNode = new RadTreeNode();
+			newRadTreeNode.Text = "New Item";
+			RadTreeNodes.Add(newRadTreeNode);
 			System.Windows.Forms.TreeNode newWinFormsTreeNode = new System.Windows.Forms.TreeNode("New Item");
-			newWinFormsTreeNode.Tag = newReadTreeNode;
+			newWinFormsTreeNode.Tag = newRadTreeNode;
 			treeView.Nodes.Add(newWinFormsTreeNode);
 			// Selects the node just added, which is always last among the roots.
 			treeView.SelectedNode = treeView.Nodes[treeView.Nodes.Count-1];
@@ -232,11 +232,11 @@ namespace Telerik.WebControls.Design
 				return;
 			// Relies on the Tag invariant; a node without a Tag would fail the cast here.
 			RadTreeNode parent = (RadTreeNode)treeView.SelectedNode.Tag;
-			RadTreeNode newReadTreeNode = new RadTreeNode();
-			newReadTreeNode.Text = "New Item";
-			parent.Nodes.Add(newReadTreeNode);
+			RadTreeNode newRadTreeNode = new RadTreeNode();
+			newRadTreeNode.Text = "New Item";
+			parent.Nodes.Add(newRadTreeNode);
 			System.Windows.Forms.TreeNode newWinFormsTreeNode = new System.Windows.Forms.TreeNode("New Item");
-			newWinFormsTreeNode.Tag = newReadTreeNode;
+			newWinFormsTreeNode.Tag = newRadTreeNode;
 			treeView.SelectedNode.Nodes.Add(newWinFormsTreeNode);
 			treeView.SelectedNode.Expand();
 		}
@@ -244,12 +244,12 @@ namespace Telerik.WebControls.Design
 		{
 			if(treeView.SelectedNode == null)
 				return;
-			RadTreeNode RadTreeNodeToDelete = (RadTreeNode)treeView.SelectedNode.Tag;
+			RadTreeNode nodeToRemove = (RadTreeNode)treeView.SelectedNode.Tag;
 			// Root nodes have no Parent and must be removed from the control's own collection.
-			if(RadTreeNodeToDelete.Parent == null)
-				TheTreeView.Nodes.Remove(RadTreeNodeToDelete);
+			if(nodeToRemove.Parent == null)
+				radTreeView.Nodes.Remove(nodeToRemove);
 			else
-                RadTreeNodeToDelete.Parent.Nodes.Remove(RadTreeNodeToDelete);
+                nodeToRemove.Parent.Nodes.Remove(nodeToRemove);
 			treeView.SelectedNode.Remove();
 		}
 		private void PropertyGrid_PropertyValueChanged(object sender, System.Windows.Forms.PropertyValueChangedEventArgs e)
@@ -291,7 +291,7 @@ namespace Telerik.WebControls.Design
 			// btnCancel
 			// 
 			this.btnCancel.Name = "btnCancel";
-			this.btnCancel.Click += new System.EventHandler(this.CancelButton2_Click);
+			this.btnCancel.Click += new System.EventHandler(this.CancelButton_Click);
 			// 
 			// addRootItemButton
 			// 
@@ -329,11 +329,11 @@ namespace Telerik.WebControls.Design
 	
 
 		#region LoadNodes
-		private void LoadNodes(RadTreeNode RadTreeNode, System.Windows.Forms.TreeNode treeNode)
+		private void LoadNodes(RadTreeNode radTreeNode, System.Windows.Forms.TreeNode treeNode)
 		{
-            treeNode.Tag = RadTreeNode;
+            treeNode.Tag = radTreeNode;
 			System.Windows.Forms.TreeNode node;
-            foreach (RadTreeNode subTNode in RadTreeNode.Nodes)
+            foreach (RadTreeNode subTNode in radTreeNode.Nodes)
 			{
                 // An empty Text shows the node's ID instead, so untitled nodes stay identifiable.
                 node = new System.Windows.Forms.TreeNode(String.Empty == subTNode.Text ? subTNode.ID : subTNode.Text);
@@ -364,10 +364,10 @@ namespace Telerik.WebControls.Design
 		
 		protected override void MakeChild(object source, object destination)
 		{
-            RadTreeNode newParent = (RadTreeNode)source;
-			RadTreeNode oldParent = (RadTreeNode)destination;
-			newParent.Owner.Nodes.Remove(newParent);
-			oldParent.Nodes.Add(newParent);
+            RadTreeNode sourceNode = (RadTreeNode)source;
+			RadTreeNode destinationNode = (RadTreeNode)destination;
+			sourceNode.Owner.Nodes.Remove(sourceNode);
+			destinationNode.Nodes.Add(sourceNode);
 		}
 		
 		protected override void MakeSibling(int index, object source, object destination)
@@ -382,16 +382,16 @@ namespace Telerik.WebControls.Design
 		/// </summary>
 		private void MoveItemAt(int index, object source, object destination)
 		{
-            RadTreeNode tnode = (RadTreeNode)source;
-			RadTreeNode parentTNode = (RadTreeNode)destination;
-			tnode.Owner.Nodes.Remove(tnode);
-			if (parentTNode != null)
+            RadTreeNode sourceNode = (RadTreeNode)source;
+			RadTreeNode destinationNode = (RadTreeNode)destination;
+			sourceNode.Owner.Nodes.Remove(sourceNode);
+			if (destinationNode != null)
 			{
-				parentTNode.Nodes.Insert(index, tnode);
+				destinationNode.Nodes.Insert(index, sourceNode);
 			}
 			else
 			{
-				TheTreeView.Nodes.Insert(index, tnode);
+				radTreeView.Nodes.Insert(index, sourceNode);
 			}
 		}
 
