@@ -155,20 +155,20 @@ namespace Telerik.WebControls.Design
 				// A bound tree has no nodes at design time, so a fixed sample tree (one root, two
 				// children, three grandchildren) replaces the real control for the preview only.
 				treeView = new RadTreeView();
-				RadTreeNode n1 =  new RadTreeNode("Root Node");
-				RadTreeNode n2 =  new RadTreeNode("Node 1");
-				RadTreeNode n3 =  new RadTreeNode("Node 2");
-				RadTreeNode n4 =  new RadTreeNode("Node 1.1");
-				RadTreeNode n5 =  new RadTreeNode("Node 2.1");
-				RadTreeNode n6 =  new RadTreeNode("Node 2.2");
+				RadTreeNode rootNode =  new RadTreeNode("Root Node");
+				RadTreeNode node1 =  new RadTreeNode("Node 1");
+				RadTreeNode node2 =  new RadTreeNode("Node 2");
+				RadTreeNode node11 =  new RadTreeNode("Node 1.1");
+				RadTreeNode node21 =  new RadTreeNode("Node 2.1");
+				RadTreeNode node22 =  new RadTreeNode("Node 2.2");
 
-				n1.Nodes.Add(n2);
-				n1.Nodes.Add(n3);
-				n2.Nodes.Add(n4);
-				n3.Nodes.Add(n5);
-				n3.Nodes.Add(n6);
+				rootNode.Nodes.Add(node1);
+				rootNode.Nodes.Add(node2);
+				node1.Nodes.Add(node11);
+				node2.Nodes.Add(node21);
+				node2.Nodes.Add(node22);
 
-				treeView.Nodes.Add(n1);
+				treeView.Nodes.Add(rootNode);
 			}
 
 			// For an unbound tree this walks the control's actual Nodes, so the preview shows the
@@ -179,8 +179,8 @@ namespace Telerik.WebControls.Design
 			}
 
 			System.IO.StringWriter writer = new System.IO.StringWriter();
-			HtmlTextWriter tw = new HtmlTextWriter(writer);
-			div.RenderControl(tw);
+			HtmlTextWriter htmlWriter = new HtmlTextWriter(writer);
+			div.RenderControl(htmlWriter);
 			return writer.ToString();
 		}
 
@@ -193,30 +193,30 @@ namespace Telerik.WebControls.Design
 		{
 			base.PreFilterProperties (properties);
 
-			PropertyDescriptor _propDesc = (PropertyDescriptor) properties["DataSource"];
+			PropertyDescriptor descriptor = (PropertyDescriptor) properties["DataSource"];
 
-            if (_propDesc != null)
+            if (descriptor != null)
             {
-				System.ComponentModel.AttributeCollection attrs = _propDesc.Attributes;
+				System.ComponentModel.AttributeCollection attrs = descriptor.Attributes;
 				Attribute[] destArray = new Attribute[attrs.Count + 1];
 				attrs.CopyTo(destArray, 0);
 				destArray[attrs.Count] = new TypeConverterAttribute(typeof(System.Web.UI.Design.DataSourceConverter));
 				// The new descriptor is created on the designer type, so reads and writes go to
 				// the DataSource and DataMember properties above, not to the control.
-				_propDesc = TypeDescriptor.CreateProperty(this.GetType(), "DataSource", typeof(string), destArray);
-				properties["DataSource"] = _propDesc;
+				descriptor = TypeDescriptor.CreateProperty(this.GetType(), "DataSource", typeof(string), destArray);
+				properties["DataSource"] = descriptor;
 			}
 			
-			_propDesc = (PropertyDescriptor)properties["DataMember"];
+			descriptor = (PropertyDescriptor)properties["DataMember"];
 
-			if (_propDesc != null)
+			if (descriptor != null)
 			{
-				System.ComponentModel.AttributeCollection attrs = _propDesc.Attributes;
+				System.ComponentModel.AttributeCollection attrs = descriptor.Attributes;
 				Attribute[] destArray = new Attribute[attrs.Count + 1];
 				attrs.CopyTo(destArray, 0);
 				destArray[attrs.Count] = new TypeConverterAttribute(typeof(System.Web.UI.Design.DataMemberConverter));
-				_propDesc = TypeDescriptor.CreateProperty(this.GetType(),"DataMember", typeof(string), destArray);
-				properties["DataMember"] = _propDesc;
+				descriptor = TypeDescriptor.CreateProperty(this.GetType(),"DataMember", typeof(string), destArray);
+				properties["DataMember"] = descriptor;
 			}
 		}
 
