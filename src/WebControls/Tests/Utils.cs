@@ -170,7 +170,7 @@ namespace Telerik.WebControls.Tests
 		private bool saveViewStateCalled = false;
 		//postCollection is used to mock posting back to a page
 		private NameValueCollection postCollection = new NameValueCollection();
-		//Member savedViewstat passes viewstate from Render to Load
+		//Member savedViewState passes viewstate from Render to Load
 		private object savedViewState;
 	
 		private static bool aspNetInitialized = false;
@@ -209,8 +209,7 @@ namespace Telerik.WebControls.Tests
 				saveViewState = controlType.GetMethod(
 					"SaveAllState", BindingFlags.Instance | BindingFlags.NonPublic);
 			}
-			object ViewState = saveViewState.Invoke(control, null);
-			return ViewState;
+			return saveViewState.Invoke(control, null);
 		}
 
 		public string ControlOutput(Control control)
@@ -228,7 +227,7 @@ namespace Telerik.WebControls.Tests
 			postCollection.Add(name, value);
 		}
 
-		private void LoadControlViewState(Control control, object ViewState)
+		private void LoadControlViewState(Control control, object viewState)
 		{
 			//Load Viewstate with reflexion.
 			Type pageType = typeof(Page);
@@ -264,7 +263,7 @@ namespace Telerik.WebControls.Tests
 					"LoadViewStateRecursive", BindingFlags.Instance | BindingFlags.NonPublic);
 			// View state must be loaded before post data is processed so controls compare posted
 			// values against restored state.
-			loadViewState.Invoke(control, new object[] {ViewState});
+			loadViewState.Invoke(control, new object[] {viewState});
 		}
 
 		private void CallPrerender(Control control)
@@ -325,13 +324,13 @@ namespace Telerik.WebControls.Tests
 			{
 				raisePostBackEvents.Invoke(page, null);
 			}
-			MethodInfo processPostData = pageType.GetMethod(
+			MethodInfo raisePostBackEvent = pageType.GetMethod(
 				"RaisePostBackEvent", BindingFlags.Instance | BindingFlags.NonPublic,
 				null, new Type[1] {postCollection.GetType()}, new ParameterModifier[0]);
 
-			if(processPostData != null)
+			if(raisePostBackEvent != null)
 			{
-				processPostData.Invoke(page, new object[] {postCollection});
+				raisePostBackEvent.Invoke(page, new object[] {postCollection});
 			}
 		}
 
@@ -369,13 +368,13 @@ namespace Telerik.WebControls.Tests
 			// that passes a *physical file path* as the first contructor argument, NOT the virtual path expected
 			// by the published MSDN documentation on MSDN. This is confirmed to be a bug in the published docs, so if
 			// you don't pass a physical file path, your tests will fail!
-			HttpWorkerRequest wr_NetFw = new System.Web.Hosting.SimpleWorkerRequest(
+			HttpWorkerRequest workerRequest = new System.Web.Hosting.SimpleWorkerRequest(
 				page, queryString, TextWriter.Null);
-			HttpContext ctx_NetFw_JScript = new HttpContext(wr_NetFw);
+			HttpContext context = new HttpContext(workerRequest);
 			// The context is stored under both call-context slot names so either lookup finds it.
-			System.Runtime.Remoting.Messaging.CallContext.SetData("HttpContext", ctx_NetFw_JScript);
-			System.Runtime.Remoting.Messaging.CallContext.SetData("HtCt", ctx_NetFw_JScript);
-			return ctx_NetFw_JScript;
+			System.Runtime.Remoting.Messaging.CallContext.SetData("HttpContext", context);
+			System.Runtime.Remoting.Messaging.CallContext.SetData("HtCt", context);
+			return context;
 		}
 
 		public void InitializeStage()
