@@ -16,18 +16,18 @@ namespace Telerik.WebControls.Tests
 	public class ViewStateFixture : TreeViewFixture 
 	{
 		/// <summary>
-		/// Testing of one level load viewstate - the idea is to create a tab, to write the viewstate
+		/// Testing of one level load viewstate - the idea is to create a node, to write the viewstate
 		/// to the huge pseudo-hiddenfield, to create a new control dynamically and to check whether the
-		/// first tab exists in it
+		/// first node exists in it
 		/// </summary>
 		[Test]
 		public void TestOneLevelLoadViewState() 
 		{
 			base.dotNet.InitializeStage();
 			base.dotNet.MainForm.Controls.Add(treeView);
-			RadTreeNode tab = new RadTreeNode("Test");
-			tab.Text = "TestValue";
-			treeView.Nodes.Add(tab);			
+			RadTreeNode node = new RadTreeNode("Test");
+			node.Text = "TestValue";
+			treeView.Nodes.Add(node);			
 			base.dotNet.LoadStage();
 			base.dotNet.RenderStage();
 			
@@ -46,8 +46,8 @@ namespace Telerik.WebControls.Tests
 
 
 		/// <summary>
-		/// Tests viewstate peristence of databound tabs - ViewState for Databound tabs is persisted, then
-		/// re-created from the first (statically generated tab).
+		/// Tests viewstate peristence of databound nodes - ViewState for Databound nodes is persisted, then
+		/// re-created from the first (statically generated node).
 		/// </summary>        
 		[Test]
 		public void TestDataBoundItemsPersistence()
@@ -88,12 +88,12 @@ namespace Telerik.WebControls.Tests
 		{
 			base.dotNet.InitializeStage();
 			base.dotNet.MainForm.Controls.Add(treeView);
-			RadTreeNode tab = new RadTreeNode();
-			tab.Text = "TestValue";
-			RadTreeNode secondTab = new RadTreeNode();
-			secondTab.Text = "SecondLevel";
-			tab.Nodes.Add(secondTab);
-			treeView.Nodes.Add(tab);
+			RadTreeNode node = new RadTreeNode();
+			node.Text = "TestValue";
+			RadTreeNode childNode = new RadTreeNode();
+			childNode.Text = "SecondLevel";
+			node.Nodes.Add(childNode);
+			treeView.Nodes.Add(node);
 			base.dotNet.LoadStage();
 			base.dotNet.RenderStage();
 			
@@ -121,12 +121,12 @@ namespace Telerik.WebControls.Tests
             // The whole hierarchy is built and attached before the tree joins the form, unlike the
             // test above. Both orders have to restore the same two levels.
             base.dotNet.InitializeStage();
-            RadTreeNode tab = new RadTreeNode();
-            tab.Text = "TestValue";
-            RadTreeNode secondTab = new RadTreeNode();
-            secondTab.Text = "SecondLevel";
-            tab.Nodes.Add(secondTab);
-            treeView.Nodes.Add(tab);
+            RadTreeNode node = new RadTreeNode();
+            node.Text = "TestValue";
+            RadTreeNode childNode = new RadTreeNode();
+            childNode.Text = "SecondLevel";
+            node.Nodes.Add(childNode);
+            treeView.Nodes.Add(node);
             base.dotNet.MainForm.Controls.Add(treeView);
             base.dotNet.LoadStage();
             base.dotNet.RenderStage();
@@ -143,23 +143,23 @@ namespace Telerik.WebControls.Tests
 
 
 		/// <summary>
-		/// Here is shown that in the nested tabs calls to track viewstate will be called, in order
-		/// to only create the tab hierarchy, and leave the rest to the ViewState poked in from the
-		/// root menu.        
+		/// Here is shown that in the nested nodes calls to track viewstate will be called, in order
+		/// to only create the node hierarchy, and leave the rest to the ViewState poked in from the
+		/// root node.        
 		/// </summary>
 		[Test]
 		public void TestLoadHierarchyTrackViewStateCalled() 
 		{
 			base.dotNet.InitializeStage();
 			base.dotNet.MainForm.Controls.Add(treeView);
-			RadTreeNode tab = new RadTreeNode();
-			tab.Text = "TestValue";
-			RadTreeNode secondTab = new RadTreeNode();
-			secondTab.Text = "SecondLevel";
+			RadTreeNode node = new RadTreeNode();
+			node.Text = "TestValue";
+			RadTreeNode childNode = new RadTreeNode();
+			childNode.Text = "SecondLevel";
 			// The parent is added to the tree before its child is attached, the reverse of the
 			// earlier tests. The child still has to come back under the restored parent.
-			treeView.Nodes.Add(tab);
-			tab.Nodes.Add(secondTab);
+			treeView.Nodes.Add(node);
+			node.Nodes.Add(childNode);
 			base.dotNet.LoadStage();
 			base.dotNet.RenderStage();
 			
@@ -176,17 +176,17 @@ namespace Telerik.WebControls.Tests
 
 
 		/// <summary>
-		/// Tests persistance of the enabled state of the tab.
+		/// Tests persistance of the enabled state of the node.
 		/// </summary>
 		[Test]
 		public void TestEnabledPersistence()
 		{
 			base.dotNet.InitializeStage();
 			base.dotNet.MainForm.Controls.Add(treeView);
-			RadTreeNode tab = new RadTreeNode();
-			tab.Text = "TestValue";
-			tab.Enabled = false;
-			treeView.Nodes.Add(tab);
+			RadTreeNode node = new RadTreeNode();
+			node.Text = "TestValue";
+			node.Enabled = false;
+			treeView.Nodes.Add(node);
 			base.dotNet.LoadStage();
 			base.dotNet.RenderStage();
 
@@ -213,12 +213,12 @@ namespace Telerik.WebControls.Tests
 		{
 			base.dotNet.InitializeStage();
 			base.dotNet.MainForm.Controls.Add(treeView);
-			RadTreeNode tab = new RadTreeNode();
-			tab.Text = "TestValue";
+			RadTreeNode node = new RadTreeNode();
+			node.Text = "TestValue";
 			// This is an arbitrary key, not a declared property. It has to round-trip through the
 			// attribute collection.
-			tab.Attributes["TestAttribute"] = "TestAttributeValue";
-			treeView.Nodes.Add(tab);
+			node.Attributes["TestAttribute"] = "TestAttributeValue";
+			treeView.Nodes.Add(node);
 			base.dotNet.LoadStage();
 			base.dotNet.RenderStage();
 
@@ -233,18 +233,18 @@ namespace Telerik.WebControls.Tests
 
 
 		/// <summary>
-		/// Tests the persistence of the tab control style of the tab.
+		/// Tests the persistence of the control style of the node.
 		/// </summary>
 		[Test]
 		public void TestControlStylePersistence() 
 		{
 			base.dotNet.InitializeStage();
 			base.dotNet.MainForm.Controls.Add(treeView);
-			RadTreeNode tab = new RadTreeNode();
+			RadTreeNode node = new RadTreeNode();
 			// This is the only property set, so it checks that style data alone is enough to
 			// persist a node.
-			tab.Width = Unit.Pixel(123);
-			treeView.Nodes.Add(tab);
+			node.Width = Unit.Pixel(123);
+			treeView.Nodes.Add(node);
 			base.dotNet.LoadStage();
 			base.dotNet.RenderStage();
 
@@ -259,17 +259,17 @@ namespace Telerik.WebControls.Tests
 
 
 		/// <summary>
-		/// Tests persistence of the visible state of the tab.
+		/// Tests persistence of the visible state of the node.
 		/// </summary>
 		[Test]
 		public void TestVisiblePersistence() 
 		{			
 			base.dotNet.InitializeStage();
 			base.dotNet.MainForm.Controls.Add(treeView);
-			RadTreeNode tab = new RadTreeNode();
-			tab.Text = "TestValue";
-			tab.Visible = false;
-			treeView.Nodes.Add(tab);
+			RadTreeNode node = new RadTreeNode();
+			node.Text = "TestValue";
+			node.Visible = false;
+			treeView.Nodes.Add(node);
 			base.dotNet.LoadStage();
 			base.dotNet.RenderStage();
 
@@ -289,19 +289,19 @@ namespace Telerik.WebControls.Tests
 
 
 		/// <summary>
-		/// Tests viewstate state persistence of the static (parsed) tabs. (those that you enter in the 
+		/// Tests viewstate state persistence of the static (parsed) nodes. (those that you enter in the 
 		/// source as such).
 		/// </summary>
 		[Test]
 		public void TestViewStateForParsedNodes() 
 		{
-			RadTreeNode tab = new RadTreeNode("Test");
-			treeView.Nodes.Add(tab);
+			RadTreeNode node = new RadTreeNode("Test");
+			treeView.Nodes.Add(node);
 			base.dotNet.InitializeStage();
 			base.dotNet.MainForm.Controls.Add(treeView);
 			// The text is changed after initialization, on top of the value given in the
 			// constructor. The later value is the one expected to be restored.
-			tab.Text = "TestValue";
+			node.Text = "TestValue";
 			base.dotNet.LoadStage();
 			base.dotNet.RenderStage();
 
@@ -321,7 +321,7 @@ namespace Telerik.WebControls.Tests
 
 
 		/// <summary>
-		/// Tests what happens if you remove a parsed tab (used to be a bug, when ViewState was not created
+		/// Tests what happens if you remove a parsed node (used to be a bug, when ViewState was not created
 		/// for that purpose.
 		/// </summary>
 		[Test]
