@@ -68,8 +68,7 @@ namespace Telerik.WebControls.Ide.Common.RadTreeview
                 DteServices services = new DteServices(provider);
                 // Loads the project properties before the "URL" lookup below reads them.
                 services.GetActiveProjectProperties();
-                object path = null;
-                path = services.GetProjectPropertyByName("URL");
+                object path = services.GetProjectPropertyByName("URL");
 
                 if (path != null)
                 {

@@ -68,8 +68,7 @@ namespace Telerik.WebControls.Ide.Common.RadTreeview
                 DteServices services = new DteServices(provider);                
                 // Project properties are loaded before the lookup by name.
                 services.GetActiveProjectProperties();
-                object property = null;
-                property = services.GetProjectPropertyByName("BrowseURL");
+                object property = services.GetProjectPropertyByName("BrowseURL");
 
                 if (property != null)
                 {                    
