@@ -30,7 +30,7 @@ namespace Telerik.WebControls
 
 		#region Private fields
 
-		private const string NodeClickCommand = "NodeClick#";
+		internal const string NodeClickCommand = "NodeClick#";
 		private const string DefaultSkinsPath = "~/RadControls/TreeView/Skins";
 		private const string StyleSheetName = "Styles.css";
 

@@ -203,7 +203,7 @@ namespace Telerik.WebControls
 			else if (node.Enabled && _treeView.Page != null)
 			{
 				writer.AddAttribute(HtmlTextWriterAttribute.Onclick,
-					_treeView.Page.ClientScript.GetPostBackEventReference(_treeView, "NodeClick#" + node.ClientID));
+					_treeView.Page.ClientScript.GetPostBackEventReference(_treeView, RadTreeView.NodeClickCommand + node.ClientID));
 			}
 			writer.RenderBeginTag(tag);
 
