@@ -24,11 +24,11 @@ namespace Telerik.WebControls.Design
         public override bool EditComponent(ITypeDescriptorContext context, object component)
         {
             IDesignerHost host = (IDesignerHost)_instance.Site.GetService(typeof(IDesignerHost));
-            RadTreeView myControl = (RadTreeView)_instance;
-            RadTreeViewDesigner myDesigner = (RadTreeViewDesigner)host.GetDesigner(myControl);
+            RadTreeView treeView = (RadTreeView)_instance;
+            RadTreeViewDesigner designer = (RadTreeViewDesigner)host.GetDesigner(treeView);
 
             // The designer's result is returned directly as whether anything changed.
-            return myDesigner.InvokeItemsCollectionEditor();
+            return designer.InvokeItemsCollectionEditor();
         }
         #endregion
     }
